@@ -79,11 +79,8 @@ public Color StartColor;
         GUILayout.EndHorizontal();
         if (GUILayout.Button(new GUIContent("Apply", "Apply Loop and Prewarm to selected particle"), GUILayout.Width(100), GUILayout.Height(30)))
         {
-            // Prewarm is written before loop, so prewarmvalue checks the looping flag as it stood
-            // before this click. Ticking both boxes on a non-looping system sets looping now and
-            // prewarm only on a second Apply.
-            prewarmvalue(Prewarm);
             loopvalue(loop);
+            prewarmvalue(Prewarm);
         }
         GUILayout.Box(string.Empty, new[] { GUILayout.Width(position.width - 12), GUILayout.Height(3) });
         GUILayout.BeginHorizontal();
