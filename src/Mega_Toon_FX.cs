@@ -132,13 +132,14 @@ public Color StartColor;
                 Particlescaler(child, Particles);
             }
                 // Lights are always collected from the whole hierarchy, even when AffectChild is
-                // off. Their range and local offset get the same factor as the particles.
+                // off. Their range and local offset get the same factor as the particles; an
+                // offset already scaled above with the light's particle system is not scaled again.
                 Light[] lights = null;
                 lights = Particles.GetComponentsInChildren<Light>();
                 foreach (Light c in lights)
                 {
                     c.range = c.range * Particle_Scale;
-                    c.transform.localPosition = c.transform.localPosition * Particle_Scale;
+                    if (c.gameObject == Particles || System.Array.IndexOf(Particlechild, c.GetComponent<ParticleSystem>()) < 0) c.transform.localPosition = c.transform.localPosition * Particle_Scale;
                 }
         }
     }
@@ -155,16 +156,16 @@ public Color StartColor;
         if (psSerializedObject.FindProperty("VelocityModule.enabled").boolValue)
         {
             psSerializedObject.FindProperty("VelocityModule.x.scalar").floatValue = psSerializedObject.FindProperty("VelocityModule.x.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.x.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.x.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.x.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.x.maxCurve"));
 
             psSerializedObject.FindProperty("VelocityModule.y.scalar").floatValue = psSerializedObject.FindProperty("VelocityModule.y.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.y.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.y.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.y.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.y.maxCurve"));
             
             psSerializedObject.FindProperty("VelocityModule.z.scalar").floatValue = psSerializedObject.FindProperty("VelocityModule.z.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.z.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.z.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.z.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("VelocityModule.z.maxCurve"));
         }
         if (psSerializedObject.FindProperty("SizeBySpeedModule.enabled").boolValue)
         {
@@ -174,38 +175,38 @@ public Color StartColor;
         if (psSerializedObject.FindProperty("ClampVelocityModule.enabled").boolValue)
         {
             psSerializedObject.FindProperty("ClampVelocityModule.x.scalar").floatValue = psSerializedObject.FindProperty("ClampVelocityModule.x.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.x.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.x.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.x.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.x.maxCurve"));
 
             psSerializedObject.FindProperty("ClampVelocityModule.y.scalar").floatValue = psSerializedObject.FindProperty("ClampVelocityModule.y.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.y.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.y.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.y.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.y.maxCurve"));
 
             psSerializedObject.FindProperty("ClampVelocityModule.z.scalar").floatValue = psSerializedObject.FindProperty("ClampVelocityModule.z.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.z.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.z.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.z.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.z.maxCurve"));
 
             psSerializedObject.FindProperty("ClampVelocityModule.magnitude.scalar").floatValue = psSerializedObject.FindProperty("ClampVelocityModule.magnitude.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.magnitude.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.magnitude.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.magnitude.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("ClampVelocityModule.magnitude.maxCurve"));
         }
         if (psSerializedObject.FindProperty("ForceModule.enabled").boolValue)
         {
             psSerializedObject.FindProperty("ForceModule.x.scalar").floatValue = psSerializedObject.FindProperty("ForceModule.x.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("ForceModule.x.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("ForceModule.x.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("ForceModule.x.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("ForceModule.x.maxCurve"));
             
             psSerializedObject.FindProperty("ForceModule.y.scalar").floatValue = psSerializedObject.FindProperty("ForceModule.y.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("ForceModule.y.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("ForceModule.y.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("ForceModule.y.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("ForceModule.y.maxCurve"));
             
             psSerializedObject.FindProperty("ForceModule.z.scalar").floatValue = psSerializedObject.FindProperty("ForceModule.z.scalar").floatValue * Particle_Scale;
-            ScaleCurve(psSerializedObject.FindProperty("ForceModule.z.minCurve").animationCurveValue);
-            ScaleCurve(psSerializedObject.FindProperty("ForceModule.z.maxCurve").animationCurveValue);
+            ScaleCurve(psSerializedObject.FindProperty("ForceModule.z.minCurve"));
+            ScaleCurve(psSerializedObject.FindProperty("ForceModule.z.maxCurve"));
         }
         // The emission rate is divided, not multiplied, and only when the emission module is
-        // enabled and its type field equals 1.
-        if(psSerializedObject.FindProperty("EmissionModule.enabled").boolValue && psSerializedObject.FindProperty("EmissionModule.m_Type").intValue == 1)
+        // enabled and its type field equals 1. A scale of 0 leaves it as it is.
+        if(psSerializedObject.FindProperty("EmissionModule.enabled").boolValue && psSerializedObject.FindProperty("EmissionModule.m_Type").intValue == 1 && Particle_Scale != 0)
             psSerializedObject.FindProperty("EmissionModule.rate.scalar").floatValue = psSerializedObject.FindProperty("EmissionModule.rate.scalar").floatValue / Particle_Scale;
         // Without this call the edits on the serialized copy are never written back to the
         // particle system.
@@ -213,8 +214,18 @@ public Color StartColor;
     }
     public virtual void ScaleCurve(AnimationCurve curve)
     {
-        for (int i = 0 ; i < curve.keys.Length; i++)
-            curve.keys[i].value = curve.keys[i].value * Particle_Scale;
+        // keys hands back a copy, so the scaled keys are set back on the curve.
+        Keyframe[] keys = curve.keys;
+        for (int i = 0 ; i < keys.Length; i++)
+            keys[i].value = keys[i].value * Particle_Scale;
+        curve.keys = keys;
+    }
+    // animationCurveValue is a copy too: the scaled curve is written back to the property.
+    public virtual void ScaleCurve(SerializedProperty curveProperty)
+    {
+        AnimationCurve curve = curveProperty.animationCurveValue;
+        ScaleCurve(curve);
+        curveProperty.animationCurveValue = curve;
     }
     //Play the particle system
     public virtual void PlayParticle()

@@ -73,6 +73,7 @@ public class ParticleEditorTests
     {
         own.gravityModifier = 1;
         Edit(own, serialized => serialized.FindProperty("EmissionModule.m_Type").intValue = 1);
+        child.gameObject.AddComponent<Light>();
         Edit(child, serialized =>
         {
             foreach (string module in new[] { "VelocityModule", "ClampVelocityModule", "ForceModule", "SizeBySpeedModule" })
@@ -90,6 +91,7 @@ public class ParticleEditorTests
         Assert.Equal(2, child.startSize);
         Assert.Equal(new Vector3(2, 4, 6), child.transform.localPosition);
         Assert.Equal(6, Property(child, "VelocityModule.x.scalar").floatValue);
+        Assert.Equal(2, Property(child, "VelocityModule.x.maxCurve").animationCurveValue.keys[0].value);
         Assert.Equal(8, Property(child, "ClampVelocityModule.magnitude.scalar").floatValue);
         Assert.Equal(10, Property(child, "ForceModule.z.scalar").floatValue);
         Assert.Equal(12, Property(child, "SizeBySpeedModule.range.y").floatValue);
@@ -99,15 +101,19 @@ public class ParticleEditorTests
     }
 
     [Fact]
-    public void ApplyScalerLeavesDisabledModulesAndSlowStartSpeedsAlone()
+    public void ApplyScalerLeavesDisabledModulesSlowStartSpeedsAndAtZeroTheEmissionRateAlone()
     {
         own.startSpeed = 0.01f;
+        Edit(own, serialized => serialized.FindProperty("EmissionModule.m_Type").intValue = 1);
         Edit(own, serialized => serialized.FindProperty("VelocityModule.x.scalar").floatValue = 3);
         window.Particle_Scale = 2;
         Click("Apply Scaler");
         Assert.Equal(0.01f, own.startSpeed);
         Assert.Equal(3, Property(own, "VelocityModule.x.scalar").floatValue);
         Assert.Equal(2, own.startSize);
+        window.Particle_Scale = 0;
+        Click("Apply Scaler");
+        Assert.Equal(5, Property(own, "EmissionModule.rate.scalar").floatValue);
     }
 
     [Fact]

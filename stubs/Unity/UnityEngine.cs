@@ -47,6 +47,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
+        public T GetComponent<T>() => gameObject.GetComponents<T>().FirstOrDefault();
         // The values that UnityEditor.SerializedObject reaches by their property paths.
         internal readonly Dictionary<string, object> serialized = new Dictionary<string, object>();
     }
