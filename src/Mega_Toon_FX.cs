@@ -106,15 +106,15 @@ public Color StartColor;
     {
         // Each selected GameObject is handled on its own. With nothing selected, the method does
         // nothing.
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
+            ParticleSystem[] children = null;
             // GetComponentsInChildren includes the selected object itself and, in this overload,
             // skips inactive children. GetComponents only looks at the selected object. Every
             // action below uses this same pair of choices.
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 // Every scaled value is multiplied by the current one, so repeated clicks
                 // compound. A start size of 0.5 at scale 2 becomes 1.0, then 2.0 on a second
@@ -128,18 +128,18 @@ public Color StartColor;
                 // The selected object keeps its own position. Only descendants move, so their
                 // offsets from it grow with the effect. With AffectChild off, only components on
                 // the selected object are found, so nothing is moved here.
-                if (child.gameObject != Particles) child.transform.localPosition = child.transform.localPosition * Particle_Scale;
-                Particlescaler(child, Particles);
+                if (child.gameObject != selected) child.transform.localPosition = child.transform.localPosition * Particle_Scale;
+                Particlescaler(child, selected);
             }
                 // Lights are always collected from the whole hierarchy, even when AffectChild is
                 // off. Their range and local offset get the same factor as the particles; an
                 // offset already scaled above with the light's particle system is not scaled again.
                 Light[] lights = null;
-                lights = Particles.GetComponentsInChildren<Light>();
-                foreach (Light c in lights)
+                lights = selected.GetComponentsInChildren<Light>();
+                foreach (Light light in lights)
                 {
-                    c.range = c.range * Particle_Scale;
-                    if (c.gameObject == Particles || System.Array.IndexOf(Particlechild, c.GetComponent<ParticleSystem>()) < 0) c.transform.localPosition = c.transform.localPosition * Particle_Scale;
+                    light.range = light.range * Particle_Scale;
+                    if (light.gameObject == selected || System.Array.IndexOf(children, light.GetComponent<ParticleSystem>()) < 0) light.transform.localPosition = light.transform.localPosition * Particle_Scale;
                 }
         }
     }
@@ -147,10 +147,10 @@ public Color StartColor;
     /// Scales the velocity, size-by-speed range, clamp-velocity and force values of one system by
     /// Particle_Scale. Also adjusts its emission rate. The parent argument is not read here.
     /// </summary>
-    public virtual void Particlescaler(ParticleSystem ParticleGO, GameObject parent)
+    public virtual void Particlescaler(ParticleSystem particleSystem, GameObject parent)
     {
         SerializedObject psSerializedObject = null;
-        psSerializedObject = new SerializedObject(ParticleGO);
+        psSerializedObject = new SerializedObject(particleSystem);
         // Modules without a property on ParticleSystem are reached by their serialized paths, and
         // only enabled modules are changed. A renamed path makes FindProperty return null.
         if (psSerializedObject.FindProperty("VelocityModule.enabled").boolValue)
@@ -230,12 +230,12 @@ public Color StartColor;
     //Play the particle system
     public virtual void PlayParticle()
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 // Play, Pause, Stop and Clear act on each system one by one, with no ordering
                 // between parent and child systems.
@@ -246,12 +246,12 @@ public Color StartColor;
     //Pause the particle system
     public virtual void PauseParticle()
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 child.Pause();
             }
@@ -260,12 +260,12 @@ public Color StartColor;
     //Stop the particle system
     public virtual void StopParticle()
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 child.Stop();
             }
@@ -274,12 +274,12 @@ public Color StartColor;
     //Clear the particle system
     public virtual void ClearParticle()
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 child.Clear();
             }
@@ -288,12 +288,12 @@ public Color StartColor;
     //Change the speed value of the particle system.
     public virtual void SetSpeed()
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 // The slider value is inverted, not copied: 50 gives a start speed of 100 / 50 =
                 // 2, 25 gives 4 and 100 gives 1. A slider value of 0 sets the speed to 0 instead
@@ -306,12 +306,12 @@ public Color StartColor;
     //Sets the delay between the wake and emitting new particles
     public virtual void Delaytheparticle()
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 SerializedObject psSerializedObject = null;
                 psSerializedObject = new SerializedObject(child);
@@ -329,12 +329,12 @@ public Color StartColor;
     // Sets the duration of the particle system
     public virtual void Durationvalue()
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 SerializedObject psSerializedObject = null;
                 psSerializedObject = new SerializedObject(child);
@@ -348,12 +348,12 @@ public Color StartColor;
     //If enabled, particle system simulates all the existing particles and evolves as if the duration had passed
     public virtual void prewarmvalue(bool val)
     {
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 SerializedObject psSerializedObject = null;
                 psSerializedObject = new SerializedObject(child);
@@ -376,12 +376,12 @@ public Color StartColor;
     public virtual void loopvalue(bool val)
     {
 
-        foreach (GameObject Particles in Selection.gameObjects)
+        foreach (GameObject selected in Selection.gameObjects)
         {
-            ParticleSystem[] Particlechild = null;
-            if (AffectChild) Particlechild = Particles.GetComponentsInChildren<ParticleSystem>();
-            else Particlechild = Particles.GetComponents<ParticleSystem>();
-            foreach (ParticleSystem child in Particlechild)
+            ParticleSystem[] children = null;
+            if (AffectChild) children = selected.GetComponentsInChildren<ParticleSystem>();
+            else children = selected.GetComponents<ParticleSystem>();
+            foreach (ParticleSystem child in children)
             {
                 SerializedObject psSerializedObject = null;
                 psSerializedObject = new SerializedObject(child);
