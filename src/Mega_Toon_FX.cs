@@ -132,11 +132,9 @@ public Color StartColor;
                 Particlescaler(child, selected);
             }
                 // Lights are always collected from the whole hierarchy, even when AffectChild is
-                // off. Their range and local offset get the same factor as the particles; an
-                // offset already scaled above with the light's particle system is not scaled again.
-                Light[] lights = null;
-                lights = selected.GetComponentsInChildren<Light>();
-                foreach (Light light in lights)
+                // off. Their range and local offset get the same factor as the particles.
+                // An offset already scaled above with its particle system is not scaled again.
+                foreach (Light light in selected.GetComponentsInChildren<Light>())
                 {
                     light.range = light.range * Particle_Scale;
                     if (light.gameObject == selected || System.Array.IndexOf(children, light.GetComponent<ParticleSystem>()) < 0) light.transform.localPosition = light.transform.localPosition * Particle_Scale;
