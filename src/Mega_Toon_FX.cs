@@ -203,7 +203,8 @@ public Color StartColor;
             ScaleCurve(psSerializedObject.FindProperty("ForceModule.z.maxCurve"));
         }
         // The emission rate is divided, not multiplied, and only when the emission module is
-        // enabled and its type field equals 1. A scale of 0 leaves it as it is.
+        // enabled and its type field equals 1.
+        // A scale of 0 leaves it as it is.
         if(psSerializedObject.FindProperty("EmissionModule.enabled").boolValue && psSerializedObject.FindProperty("EmissionModule.m_Type").intValue == 1 && Particle_Scale != 0)
             psSerializedObject.FindProperty("EmissionModule.rate.scalar").floatValue = psSerializedObject.FindProperty("EmissionModule.rate.scalar").floatValue / Particle_Scale;
         // Without this call the edits on the serialized copy are never written back to the
